@@ -135,10 +135,6 @@ public class arrowShooter : MonoBehaviour
             if (totalArrow == 0f)
             {
                 akhirwaktu = false;
-                if (!akhirwaktu)
-                {
-                    waktuakhir -= Time.deltaTime;
-                }
             }
 
             movement();

@@ -123,6 +123,9 @@ public class JobTests
     {
         game.button();
         Shoot_seven();
+        Program.Frames(90);
+        Assert.False(game.hasilAkhir.activeSelf);
+        Program.Frames(130);
         Assert.True(game.hasilAkhir.activeSelf);
         Assert.False(game.sett.activeSelf);
         Assert.Equal(game.newTrack, Source<audiomanajer>().clip);
@@ -143,6 +146,7 @@ public class JobTests
         game.newTrack = null;
         game.button();
         Shoot_seven();
+        Program.Frames(150);
         Assert.True(game.hasilAkhir.activeSelf);
         Assert.Null(Source<Soundefek1>().clip);
         Assert.Null(Source<audiomanajer>().clip);
@@ -152,8 +156,8 @@ public class JobTests
     {
         for (int i = 0; i < 7; i++)
         {
-            game.shoot();
             Program.Frames(150);
+            game.shoot();
         }
     }
 }
