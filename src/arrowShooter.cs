@@ -270,8 +270,7 @@ public class arrowShooter : MonoBehaviour
         if (powerBar.value > 90f)
         {
             powerBar.value = currentBar;
-            float result = Math.Abs(currentBar - 140f);
-            kekuatan = result;
+            kekuatan = Math.Abs(currentBar - 140f);
             move = false;
         }
         else
@@ -317,9 +316,8 @@ public class arrowShooter : MonoBehaviour
                 totalArrow--;
                 GameObject arrow = Instantiate(arrowPrefab);
                 arrow.transform.position = transform.position;
-                Rigidbody r = arrow.GetComponent<Rigidbody>();
                 // The arrow flies along the main camera's forward direction at speed kekuatan.
-                r.velocity = Camera.main.transform.forward * kekuatan;
+                arrow.GetComponent<Rigidbody>().velocity = Camera.main.transform.forward * kekuatan;
                 waktuje = false;
             }
             else
