@@ -77,7 +77,7 @@ public class arrowShooter : MonoBehaviour
         waktu = 15f;
         // Must match the 40 and 140 bounds used by updateBar and powerValue.
         powerBar.minValue = 40f;
-        powerBar.maxValue = 140f;
+        powerBar.maxValue = maxBar;
 
         theAM = FindObjectOfType<audiomanajer>();
         efek2 = FindObjectOfType<Soundefek1>();
@@ -270,7 +270,7 @@ public class arrowShooter : MonoBehaviour
         if (powerBar.value > 90f)
         {
             powerBar.value = currentBar;
-            kekuatan = Math.Abs(currentBar - 140f);
+            kekuatan = Math.Abs(currentBar - maxBar);
             move = false;
         }
         else
