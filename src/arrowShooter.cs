@@ -107,7 +107,7 @@ public class arrowShooter : MonoBehaviour
                     {
                         efek2.ChangeBGM(goArrow);
                     }
-                    shoot2();
+                    fireArrow();
                 }
             }
 
@@ -165,7 +165,7 @@ public class arrowShooter : MonoBehaviour
             {
                 efek2.ChangeBGM(goArrow);
             }
-            shoot2();
+            fireArrow();
         }
     }
 
@@ -306,7 +306,7 @@ public class arrowShooter : MonoBehaviour
         }
     }
 
-    private void shoot2()
+    private void fireArrow()
     {
         if (tembak)
         {
